@@ -1,0 +1,163 @@
+using UnityEngine;
+using UnityEngine.Events;
+using Tordelia.Engine;
+
+namespace Tordelia.Framework.Locomotion
+{
+    /*
+     *
+     *
+     * [ ASSIGN ]
+     * <summary>
+     * A linear forward motion component
+     *      -> Creates baseline, linear forward/backward motion
+     *      -> Most effective with projectile objects like bullets or collectibles
+     *
+     * </summary>
+     *
+     *
+     */
+    public class Tordelia_LinearMotionComponent : Tordelia_MonoBehaviour
+    {
+        // Variables
+        [System.Serializable]
+        public class Properties
+        {
+            [Tooltip("Choose the type of physics to use - direct Translation, or Rigidbody Physics")]
+            public enum PhysicsType
+            {
+                Transform,
+                Rigidbody
+            };
+
+            public float speed;
+            [Tooltip("Duration of movement before stopping.")]
+            public float duration;
+            public bool timer;
+            public PhysicsType physics;
+            public Vector3 direction = new Vector3(0f, 0f, 0f);
+            public bool rotateToFaceDirection = true;
+        }
+        [System.Serializable]
+        public class Components
+        {
+            // Framework Components
+            public Rigidbody rigidbody;
+        }
+        [System.Serializable]
+        public class Events
+        {
+            public UnityEvent OnTimerFinish;
+        }
+
+        public Properties properties = new Properties();
+        public Components component = new Components();
+        public Events events = new Events();
+        
+        protected override void Awake()
+        {
+            base.Awake();
+        }
+        protected override void Update()
+        {
+            base.Update();
+            // Default Behaviors
+            Move();
+        }
+
+        // - Move to a point in a straight line
+        private void Move()
+        {
+            // Movement runs while the timer is off, or while time remains; once the timer fires it
+            // is switched off, so motion resumes unless speed is also changed.
+            if (!properties.timer || properties.duration > 0f)
+            {
+                switch (properties.physics)
+                {
+                    case Properties.PhysicsType.Transform: MoveWithTransform(); break;
+                    case Properties.PhysicsType.Rigidbody: MoveWithRigidbody(); break;
+                }
+            }
+            // Timer
+            if (properties.timer)
+            {
+                // Duration counts down in place, so the inspector value is consumed; restarting
+                // needs both duration and timer set again.
+                properties.duration -= Time.deltaTime;
+            }
+            if (properties.timer && properties.duration <= 0f)
+            {
+                // Clearing the flag makes OnTimerFinish fire only once per armed timer.
+                properties.timer = false;
+                events.OnTimerFinish.Invoke();
+            }
+        }
+        // - Handle motion based on Transform physics
+        private void MoveWithTransform()
+        {
+            // Direction is not normalized, so its length scales speed: (2,0,0) at speed 5 moves 10
+            // units per second.
+            transform.position += properties.direction * properties.speed * Time.deltaTime;
+            if (properties.rotateToFaceDirection)
+            {
+                // Slerp by deltaTime times speed turns faster at higher speeds; a zero direction
+                // gives LookRotation no heading to face.
+                transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(properties.direction), Time.deltaTime * properties.speed);
+            }
+        }
+
+        // - Handle motion based on Rigidbody physics
+        private void MoveWithRigidbody()
+        {
+            // VelocityChange is applied every frame, so velocity keeps growing by direction times
+            // speed each frame unless drag or a limiter caps it.
+            component.rigidbody.AddForce(properties.direction * properties.speed, ForceMode.VelocityChange);
+            if (properties.rotateToFaceDirection)
+            {
+                // Faces the actual velocity rather than the requested direction, so collisions and
+                // gravity also turn the object.
+                transform.rotation = Quaternion.LookRotation(component.rigidbody.velocity.normalized, transform.up);
+            }
+        }
+
+        // - Change forward movement speed
+        public void Set_Speed(float newSpeed = 0f)
+        {
+            properties.speed = newSpeed;
+        }
+        // - Change movement direction
+        public void Set_Direction(Vector3 newDirection)
+        {
+            properties.direction = newDirection;
+        }
+
+        // Initialization
+        protected override void Init()
+        {
+            base.Init();
+
+            // A rigidbody is only resolved for Rigidbody mode; Transform mode never touches one.
+            if (properties.physics == Properties.PhysicsType.Rigidbody)
+            {
+                // How do we locate s rigidbody?
+                // Do we have a local rigidbody? 
+                if (!component.rigidbody && GetComponent<Rigidbody>())
+                {
+                    component.rigidbody = GetComponent<Rigidbody>();
+                }
+                // No! Search parent for s rigidbody...
+                else if (!component.rigidbody && transform.root.GetComponent<Rigidbody>())
+                {
+                    // Searches only the hierarchy root, not intermediate parents.
+                    component.rigidbody = transform.root.GetComponent<Rigidbody>();
+                }
+                // Not in hierarchy? Create a rigidbody!
+                else if (!component.rigidbody)
+                {
+                    // Added as a last resort so MoveWithRigidbody always has a body to push.
+                    component.rigidbody = gameObject.AddComponent<Rigidbody>();
+                }
+            }
+        }
+    }
+}
