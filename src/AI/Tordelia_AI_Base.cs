@@ -144,7 +144,7 @@ namespace Tordelia.Framework.AI
         private void Movement()
         {
             // MoveTowards never overshoots the target; speed is in units per second.
-            transform.position = Vector3.MoveTowards(transform.position, aicontroller.locomotion.movePoint.position, aicontroller.locomotion.speed * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, aicontroller.locomotion.movePoint.position, aicontroller.locomotion.speed * UnityEngine.Time.deltaTime);
         }
 
         protected override void Init()

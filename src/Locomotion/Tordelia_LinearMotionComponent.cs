@@ -83,7 +83,7 @@ namespace Tordelia.Framework.Locomotion
             {
                 // Duration counts down in place, so the inspector value is consumed; restarting
                 // needs both duration and timer set again.
-                properties.duration -= Time.deltaTime;
+                properties.duration -= UnityEngine.Time.deltaTime;
             }
             if (properties.timer && properties.duration <= 0f)
             {
@@ -97,12 +97,12 @@ namespace Tordelia.Framework.Locomotion
         {
             // Direction is not normalized, so its length scales speed: (2,0,0) at speed 5 moves 10
             // units per second.
-            transform.position += properties.direction * properties.speed * Time.deltaTime;
+            transform.position += properties.direction * properties.speed * UnityEngine.Time.deltaTime;
             if (properties.rotateToFaceDirection)
             {
                 // Slerp by deltaTime times speed turns faster at higher speeds; a zero direction
                 // gives LookRotation no heading to face.
-                transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(properties.direction), Time.deltaTime * properties.speed);
+                transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(properties.direction), UnityEngine.Time.deltaTime * properties.speed);
             }
         }
 

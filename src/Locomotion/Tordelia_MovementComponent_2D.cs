@@ -240,7 +240,7 @@ namespace Tordelia.Framework.Locomotion
             // extra gravity.
             if (controller.locomotion.jump_currentHoldDuration <= controller.locomotion.jump_maxHoldDuration && controller.input.bindings.AXIS_JUMP > 0f)
             {
-                controller.locomotion.jump_currentHoldDuration += Time.deltaTime;
+                controller.locomotion.jump_currentHoldDuration += UnityEngine.Time.deltaTime;
                 controller.component.rigidbody.AddForce(direction * (controller.locomotion.base_acceleration * controller.locomotion.gravity_Scale), ForceMode.Force);
             }
             else

@@ -260,7 +260,7 @@ namespace Tordelia.Framework.Locomotion
         private void Movement()
         {
             // MoveTowards never overshoots, so the body stops exactly on the move point.
-            transform.position = Vector3.MoveTowards(transform.position, controller.locomotion.movePoint.position, controller.locomotion.speed * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, controller.locomotion.movePoint.position, controller.locomotion.speed * UnityEngine.Time.deltaTime);
         }
        
         protected override void Init()
