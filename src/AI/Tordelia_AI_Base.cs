@@ -68,9 +68,13 @@ namespace Tordelia.Framework.AI
                 // With the flip on, the random Y value becomes the Z step, so the roll on the Z
                 // line is discarded.
                 rand.z = rand.y;
+                rand.y = 0;
             }
-            // Y is always zeroed, so a step never moves vertically.
-            rand.y = 0;
+            else
+            {
+                // With the flip off, the grid is X-Y and Z is the fall axis.
+                rand.z = 0;
+            }
 
             aicontroller.locomotion.nextMoveCommand = rand;
             ValidateInput();
@@ -111,8 +115,8 @@ namespace Tordelia.Framework.AI
                 return;
             }
 
+            // ValidateInput then takes this step, one cell down from the move point.
             aicontroller.locomotion.nextMoveCommand = aicontroller.locomotion.useFlipYZ ? Vector3Int.down : Vector3Int.back;
-            aicontroller.locomotion.movePoint.position = aicontroller.locomotion.nextMoveCommand;
         }
 
         public void UpdateAnimator(Vector3 direction)

@@ -271,9 +271,7 @@ namespace Tordelia.Framework.Animation
 
         protected override void Init()
         {
-            // Calls base.Update rather than base.Init, so base initialization does not run from
-            // here.
-            base.Update();
+            base.Init();
 
             // FIELD INITIALIZATION
             {

@@ -64,10 +64,11 @@ namespace Tordelia.Framework.Input
             bindings.AXIS_HORIZONTAL = UnityEngine.Input.GetAxisRaw(Bindings.AXIS_HORIZONTAL_DEF);
             bindings.AXIS_VERTICAL = UnityEngine.Input.GetAxisRaw(Bindings.AXIS_VERTICAL_DEF);
             bindings.AXIS_JUMP = UnityEngine.Input.GetAxisRaw(Bindings.AXIS_JUMP_DEF);
-            // Only horizontal, vertical, jump, mouse position and fire are refreshed; the other
-            // bindings keep whatever value they were given.
+            // Only horizontal, vertical, jump, mouse position, fire and aim are refreshed; the
+            // other bindings keep whatever value they were given.
             bindings.AXIS_MOUSEPOSITION = UnityEngine.Input.mousePosition;
             bindings.AXIS_FIRE = UnityEngine.Input.GetAxisRaw(Bindings.AXIS_FIRE_DEF);
+            bindings.AXIS_AIM = UnityEngine.Input.GetAxisRaw(Bindings.AXIS_AIM_DEF);
         }
         
     }

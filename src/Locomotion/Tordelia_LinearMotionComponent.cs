@@ -68,8 +68,7 @@ namespace Tordelia.Framework.Locomotion
         // - Move to a point in a straight line
         private void Move()
         {
-            // Movement runs while the timer is off, or while time remains; once the timer fires it
-            // is switched off, so motion resumes unless speed is also changed.
+            // Movement runs while the timer is off, or while time remains.
             if (!properties.timer || properties.duration > 0f)
             {
                 switch (properties.physics)
@@ -79,17 +78,16 @@ namespace Tordelia.Framework.Locomotion
                 }
             }
             // Timer
-            if (properties.timer)
+            if (properties.timer && properties.duration > 0f)
             {
                 // Duration counts down in place, so the inspector value is consumed; restarting
-                // needs both duration and timer set again.
+                // needs the duration set again.
                 properties.duration -= UnityEngine.Time.deltaTime;
-            }
-            if (properties.timer && properties.duration <= 0f)
-            {
-                // Clearing the flag makes OnTimerFinish fire only once per armed timer.
-                properties.timer = false;
-                events.OnTimerFinish.Invoke();
+                // Fires once, on the frame the time runs out.
+                if (properties.duration <= 0f)
+                {
+                    events.OnTimerFinish.Invoke();
+                }
             }
         }
         // - Handle motion based on Transform physics

@@ -37,7 +37,10 @@ namespace Tordelia.Framework.Rendering
 
         private void Init()
         {
-
+            if (!component.lineRenderer && GetComponent<LineRenderer>())
+            {
+                component.lineRenderer = GetComponent<LineRenderer>();
+            }
         }
     }
 }

@@ -153,7 +153,7 @@ namespace UnityEngine
         static bool Serializable(Type type) =>
             typeof(UnityEventBase).IsAssignableFrom(type) || (type.IsClass && !type.IsAbstract && IsSerializable(type) && type != typeof(string));
 
-        static bool IsSerializable(Type type) => (type.Attributes & TypeAttributes.Serializable) != 0;
+        static bool IsSerializable(Type type) => type.IsDefined(typeof(SerializableAttribute), false);
 
         internal static void ScheduleDestroy(Object target, float delay)
         {

@@ -25,13 +25,13 @@ namespace Tordelia.Engine
         public static void LoadSceneAsync(int buildIndex = 0)
         {
             // Negative indices are raised to 0.
-            buildIndex = Mathf.Clamp(buildIndex, 0, SceneManager.sceneCountInBuildSettings);
+            buildIndex = Mathf.Clamp(buildIndex, 0, SceneManager.sceneCountInBuildSettings - 1);
             SceneManager.LoadSceneAsync(buildIndex);
         }
 
         public static void ForceLoadScene(int buildIndex = 0)
         {
-            buildIndex = Mathf.Clamp(buildIndex, 0, SceneManager.sceneCountInBuildSettings);
+            buildIndex = Mathf.Clamp(buildIndex, 0, SceneManager.sceneCountInBuildSettings - 1);
             SceneManager.LoadScene(buildIndex);
         }
 

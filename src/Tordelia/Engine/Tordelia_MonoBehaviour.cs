@@ -33,6 +33,16 @@ namespace Tordelia.Engine
             monoEvents.OnUpdate.Invoke();
         }
 
+        protected virtual void LateUpdate()
+        {
+            monoEvents.OnLateUpdate.Invoke();
+        }
+
+        protected virtual void OnDestroy()
+        {
+            monoEvents.OnDestroy.Invoke();
+        }
+
         /// <summary>
         /// Subclasses that override this must call base, or OnInit never fires.
         /// </summary>

@@ -12,7 +12,7 @@ namespace Tordelia.Extensions
             float explosionDistance = explosionDir.magnitude / explosionRadius;
 
             if (upwardsModifier == 0)
-                explosionDir /= explosionDistance;
+                explosionDir.Normalize();
             else
             {
                 // With an upward bias the push is renormalised to unit length, so the bias changes
