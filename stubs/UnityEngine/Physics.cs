@@ -148,12 +148,13 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || !(a.GetComponent<Rigidbody>() || b.GetComponent<Rigidbody>()) || !Overlap(a, b)) continue;
+                    if (!a.enabled || !b.enabled || a.gameObject == b.gameObject || !(a.GetComponent<Rigidbody>() || b.GetComponent<Rigidbody>()) || !Overlap(a, b)) continue;
                     now.Add((a, b));
                     Contact(a, b, touching.Contains((a, b)) ? "Stay" : "Enter");
                 }
             }
-            foreach (var (a, b) in touching.Where(pair => !now.Contains(pair))) Contact(a, b, "Exit");
+            // A collider that was turned off or destroyed leaves without a message.
+            foreach (var (a, b) in touching.Where(pair => !now.Contains(pair) && pair.Item1.enabled && pair.Item2.enabled)) Contact(a, b, "Exit");
             touching = now;
         }
 

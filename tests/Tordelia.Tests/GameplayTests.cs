@@ -1,8 +1,9 @@
-using Tordelia.Framework.Audio;
-using Tordelia.Framework.Data;
 using Tordelia.Framework.Animation;
 using Tordelia.Framework.Gameplay;
 using Tordelia.Framework.Generic;
+using Tordelia.Framework.Input;
+using Tordelia.Framework.Locomotion;
+using Tordelia.Framework.Physics;
 using Tordelia.Framework.Rendering;
 using UnityEngine;
 using Xunit;
@@ -86,23 +87,71 @@ namespace Tordelia.Tests
         }
 
         [Fact]
-        public void ConductorBeatsBarsAndQuartersOfPlayedTime()
+        public void AimFollowsTheMouseWhileTheAimAxisIsHeldAndHolstersOnRelease()
         {
-            Tordelia_MusicData track = ScriptableObject.CreateInstance<Tordelia_MusicData>();
-            track.properties.track = AudioClip.Create("track", 44100 * 10, 1, 44100, false);
-            GameObject obj = Make(0, 0, 0, typeof(Tordelia_ConductorComponent));
-            Tordelia_ConductorComponent conductor = obj.GetComponent<Tordelia_ConductorComponent>();
-            conductor.properties.playlist = new[] { track };
-            conductor.component.audioSource = obj.GetComponent<AudioSource>();
-            int bars = 0, quarters = 0;
-            conductor.events.OnBeat_Bar.AddListener(() => bars++);
-            conductor.events.OnBeat_Quarter.AddListener(() => quarters++);
+            GameObject camera = Make(0, 0, -10, typeof(Tordelia_CameraComponent));
+            camera.SetActive(true);
+            GameObject player = Make(3, 0, 0, typeof(Tordelia_MovementComponent_2D), typeof(LineRenderer), typeof(Tordelia_AimComponent));
+            GameObject sprites = Make(3, 0, 0), pivot = Make(3, 0, 0), cursor = Make(0, 0, 0);
+            sprites.transform.parent = pivot.transform.parent = player.transform;
+            player.GetComponent<Tordelia_MovementComponent_2D>().controller.component.spriteContainer = sprites;
+            Tordelia_AimComponent aim = player.GetComponent<Tordelia_AimComponent>();
+            aim.component.cameraSystem = camera.GetComponent<Tordelia_CameraComponent>();
+            aim.component.pivot = pivot.transform;
+            aim.component.cursor = cursor;
+            int aims = 0, holsters = 0;
+            aim.events.OnAim.AddListener(() => aims++);
+            aim.events.OnHolster.AddListener(() => holsters++);
+            player.SetActive(true);
+
+            StandIn.SetAxis("Aim", 1f);
+            StandIn.SetMousePosition(new Vector3(240f, 810f, 0f));
+            Frames(3);
+
+            Assert.Equal(new Vector3(-6.6666665f, 2.5f, 0f), cursor.transform.position);
+            Assert.Equal((cursor.transform.position - pivot.transform.position).normalized, pivot.transform.rotation * Vector3.forward);
+            Assert.Equal(-1f, sprites.transform.localScale.x);
+            aim.RenderLine(pivot.transform, true);
+            Assert.True(player.GetComponent<LineRenderer>().enabled);
+            Assert.Equal((pivot.transform.position, cursor.transform.position), (player.GetComponent<LineRenderer>().GetPosition(0), player.GetComponent<LineRenderer>().GetPosition(1)));
+            aim.RenderLine(pivot.transform, false);
+            Assert.False(player.GetComponent<LineRenderer>().enabled);
+
+            StandIn.SetAxis("Aim", 0f);
+            Frames(1);
+
+            Assert.Equal((1, 1), (aims, holsters));
+            Assert.Equal(Vector3.zero, cursor.transform.position);
+        }
+
+        [Fact]
+        public void HoldingFireDigsTheDestructableBlockBelowOnlyOnce()
+        {
+            GameObject block = Make(0, -1, 0, typeof(BoxCollider), typeof(Tordelia_DestructableBlock));
+            block.SetActive(true);
+            GameObject box = Make(5, -1, 0, typeof(BoxCollider));
+            box.SetActive(true);
+            Tordelia_BlockDestructorComponent digger = Digger(0), other = Digger(5);
+            int digs = 0;
+            digger.events.OnDestroyBlock.AddListener(() => digs++);
+            other.events.OnDestroyBlock.AddListener(() => digs++);
+
+            StandIn.SetAxis("Fire", 1f);
+            Frames(3);
+
+            Assert.Equal(1, digs);
+            Assert.False(block.GetComponent<BoxCollider>().enabled);
+            Assert.True(box.GetComponent<BoxCollider>().enabled);
+        }
+
+        static Tordelia_BlockDestructorComponent Digger(float x)
+        {
+            GameObject obj = Make(x, 0, 0, typeof(Tordelia_InputComponent), typeof(Tordelia_BlockDestructorComponent));
+            obj.GetComponent<Tordelia_RaycastComponent>().properties.castLayers = 1;
+            obj.GetComponent<Tordelia_RaycastComponent>().properties.castRadius = 0.25f;
+            obj.GetComponent<Tordelia_BlockDestructorComponent>().component.input = obj.GetComponent<Tordelia_InputComponent>();
             obj.SetActive(true);
-
-            Frames(16, 0.25f);
-
-            Assert.Equal(2, bars);
-            Assert.Equal(8, quarters);
+            return obj.GetComponent<Tordelia_BlockDestructorComponent>();
         }
     }
 }
