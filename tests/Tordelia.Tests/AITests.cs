@@ -1,5 +1,4 @@
 using Tordelia.Framework.AI;
-using Tordelia.Framework.Physics;
 using UnityEngine;
 using Xunit;
 
@@ -9,21 +8,10 @@ namespace Tordelia.Tests
     {
         static Tordelia_AI_Base AI(float x, float y, float z, bool useFlipYZ)
         {
-            GameObject obj = Make(x, y, z, typeof(Tordelia_AI_Base));
-            Tordelia_RaycastComponent raycaster = obj.GetComponent<Tordelia_RaycastComponent>();
-            raycaster.properties.castLayers = 1;
-            raycaster.properties.castRadius = 0.25f;
-            Tordelia_AI_Base ai = obj.GetComponent<Tordelia_AI_Base>();
+            Tordelia_AI_Base ai = Caster<Tordelia_AI_Base>(Make(x, y, z, typeof(Tordelia_AI_Base)), Vector3.zero);
             ai.aicontroller.locomotion.accuracy = 0.05f;
             ai.aicontroller.locomotion.useFlipYZ = useFlipYZ;
             return ai;
-        }
-
-        static void Box(float x, float y, float z, float width = 1f, float height = 1f, float depth = 1f)
-        {
-            GameObject box = Make(x, y, z, typeof(BoxCollider));
-            box.GetComponent<BoxCollider>().size = new Vector3(width, height, depth);
-            box.SetActive(true);
         }
 
         [Fact]

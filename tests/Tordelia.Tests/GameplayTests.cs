@@ -3,7 +3,6 @@ using Tordelia.Framework.Gameplay;
 using Tordelia.Framework.Generic;
 using Tordelia.Framework.Input;
 using Tordelia.Framework.Locomotion;
-using Tordelia.Framework.Physics;
 using Tordelia.Framework.Rendering;
 using UnityEngine;
 using Xunit;
@@ -129,8 +128,7 @@ namespace Tordelia.Tests
         {
             GameObject block = Make(0, -1, 0, typeof(BoxCollider), typeof(Tordelia_DestructableBlock));
             block.SetActive(true);
-            GameObject box = Make(5, -1, 0, typeof(BoxCollider));
-            box.SetActive(true);
+            GameObject box = Box(5, -1, 0);
             Tordelia_BlockDestructorComponent digger = Digger(0), other = Digger(5);
             int digs = 0;
             digger.events.OnDestroyBlock.AddListener(() => digs++);
@@ -147,11 +145,10 @@ namespace Tordelia.Tests
         static Tordelia_BlockDestructorComponent Digger(float x)
         {
             GameObject obj = Make(x, 0, 0, typeof(Tordelia_InputComponent), typeof(Tordelia_BlockDestructorComponent));
-            obj.GetComponent<Tordelia_RaycastComponent>().properties.castLayers = 1;
-            obj.GetComponent<Tordelia_RaycastComponent>().properties.castRadius = 0.25f;
-            obj.GetComponent<Tordelia_BlockDestructorComponent>().component.input = obj.GetComponent<Tordelia_InputComponent>();
+            Tordelia_BlockDestructorComponent digger = Caster<Tordelia_BlockDestructorComponent>(obj, Vector3.zero);
+            digger.component.input = obj.GetComponent<Tordelia_InputComponent>();
             obj.SetActive(true);
-            return obj.GetComponent<Tordelia_BlockDestructorComponent>();
+            return digger;
         }
     }
 }

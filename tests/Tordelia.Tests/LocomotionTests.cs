@@ -1,5 +1,4 @@
 using Tordelia.Framework.Locomotion;
-using Tordelia.Framework.Physics;
 using UnityEngine;
 using Xunit;
 
@@ -7,23 +6,6 @@ namespace Tordelia.Tests
 {
     public class LocomotionTests : SceneTest
     {
-        static GameObject Box(float x, float y, float z, float width = 1f, float height = 1f, float depth = 1f)
-        {
-            GameObject box = Make(x, y, z, typeof(BoxCollider));
-            box.GetComponent<BoxCollider>().size = new Vector3(width, height, depth);
-            box.SetActive(true);
-            return box;
-        }
-
-        static T Caster<T>(GameObject obj, Vector3 direction) where T : Component
-        {
-            Tordelia_RaycastComponent caster = obj.GetComponent<Tordelia_RaycastComponent>();
-            caster.properties.castLayers = 1;
-            caster.properties.castRadius = 0.25f;
-            caster.properties.direction = direction;
-            return obj.GetComponent<T>();
-        }
-
         [Fact]
         public void AxisLockSnapsLockedAxesEachFrame()
         {

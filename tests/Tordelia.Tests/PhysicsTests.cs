@@ -87,19 +87,15 @@ namespace Tordelia.Tests
         public void RaycastOfTypeUpdateHitsABoxWithinRangeOnTheMask()
         {
             GameObject caster = Make(0, 0, 0, typeof(Tordelia_RaycastComponent));
-            Tordelia_RaycastComponent raycaster = caster.GetComponent<Tordelia_RaycastComponent>();
+            Tordelia_RaycastComponent raycaster = Caster<Tordelia_RaycastComponent>(caster, Vector3.right);
             raycaster.properties.type = Tordelia_ScriptCallbackType.Update;
-            raycaster.properties.castLayers = 1;
-            raycaster.properties.castRadius = 0.25f;
             raycaster.properties.castRange = 2f;
-            raycaster.properties.direction = Vector3.right;
             List<bool> hits = new List<bool>();
             List<Collider> targets = new List<Collider>();
             raycaster.events.OnRaycastHit.AddListener(h => hits.Add(h));
             raycaster.events.OnRaycastHitTarget.AddListener(h => targets.Add(h.collider));
             caster.SetActive(true);
-            GameObject box = Make(2, 0, 0, typeof(BoxCollider));
-            box.SetActive(true);
+            GameObject box = Box(2, 0, 0);
 
             Frames(1);
             box.transform.position = new Vector3(3, 0, 0);

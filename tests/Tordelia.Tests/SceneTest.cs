@@ -1,4 +1,5 @@
 using System;
+using Tordelia.Framework.Physics;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,26 @@ namespace Tordelia.Tests
                 obj.AddComponent(component);
             }
             return obj;
+        }
+
+        protected static GameObject Box(float x, float y, float z, float width = 1f, float height = 1f, float depth = 1f)
+        {
+            GameObject box = Make(x, y, z, typeof(BoxCollider));
+            box.GetComponent<BoxCollider>().size = new Vector3(width, height, depth);
+            box.SetActive(true);
+            return box;
+        }
+
+        /// <summary>
+        /// Sets the object's raycaster to cast a small sphere one unit against the default layer.
+        /// </summary>
+        protected static T Caster<T>(GameObject obj, Vector3 direction) where T : Component
+        {
+            Tordelia_RaycastComponent caster = obj.GetComponent<Tordelia_RaycastComponent>();
+            caster.properties.castLayers = 1;
+            caster.properties.castRadius = 0.25f;
+            caster.properties.direction = direction;
+            return obj.GetComponent<T>();
         }
 
         protected static void Frames(int count, float deltaTime = 0.1f)
