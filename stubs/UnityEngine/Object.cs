@@ -178,10 +178,7 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform ? parentTransform.root : this;
-        public int childCount => children.Count;
         public Vector3 up => rotation * Vector3.up;
-
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent) => parent = newParent;
 
