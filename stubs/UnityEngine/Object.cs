@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -65,7 +64,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
 
         public void SetActive(bool value)
@@ -122,7 +120,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => owner.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
+        public string tag => owner.tag;
 
         public T GetComponent<T>() where T : class => owner.GetComponent<T>();
         public T GetComponentInChildren<T>() where T : class => owner.GetComponentInChildren<T>();
