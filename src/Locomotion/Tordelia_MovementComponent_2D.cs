@@ -230,7 +230,6 @@ namespace Tordelia.Framework.Locomotion
                             controller.component.rigidbody.velocity.z
                             );
                     }
-                    UpdateControllerEvents(direction);
                     UpdateAnimator(direction);
                     controller.locomotion.jump_currentCount++;
                 }

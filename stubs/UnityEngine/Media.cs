@@ -58,7 +58,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f, panStereo;
-        public bool loop;
         public float time;
 
         public bool isPlaying { get; private set; }
@@ -76,9 +75,7 @@ namespace UnityEngine
         {
             if (!isPlaying || !enabled) return;
             time += deltaTime * pitch;
-            if (time < clip.length) return;
-            if (loop) time %= clip.length;
-            else Stop();
+            if (time >= clip.length) Stop();
         }
     }
 
@@ -114,12 +111,6 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get => positions.Length;
-            set => System.Array.Resize(ref positions, value);
-        }
-
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
     }
@@ -135,7 +126,6 @@ namespace UnityEngine
         public MainModule main => new MainModule(this);
 
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
         public void Emit(int count) => particleCount += count;
 
         public struct MainModule

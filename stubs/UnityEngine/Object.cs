@@ -205,6 +205,5 @@ namespace UnityEngine
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string fileName, menuName;
-        public int order;
     }
 }

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse, VelocityChange }
 
     public enum ForceMode2D { Force, Impulse }
 
@@ -21,12 +21,11 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         Vector3 HalfExtents => new Vector3(size.x * transform.localScale.x, size.y * transform.localScale.y, size.z * transform.localScale.z) * 0.5f;
-        internal override Vector3 Min => transform.position + center - HalfExtents;
-        internal override Vector3 Max => transform.position + center + HalfExtents;
+        internal override Vector3 Min => transform.position - HalfExtents;
+        internal override Vector3 Max => transform.position + HalfExtents;
     }
 
     public class Rigidbody : Component
@@ -39,7 +38,6 @@ namespace UnityEngine
             switch (mode)
             {
                 case ForceMode.Force: velocity += force / mass * Time.deltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
                 case ForceMode.VelocityChange: velocity += force; break;
             }
@@ -68,7 +66,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
     }
 
     public class Collision2D
@@ -80,7 +77,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
     }
 
     public static class Physics
@@ -116,8 +112,7 @@ namespace UnityEngine
                 }
                 if (hit && (!hitInfo.collider || enter < hitInfo.distance))
                 {
-                    Vector3 center = origin + dir * enter;
-                    hitInfo = new RaycastHit { collider = collider, distance = enter, point = Closest(center, min, max) };
+                    hitInfo = new RaycastHit { collider = collider, distance = enter };
                 }
             }
             return hitInfo.collider;
@@ -168,7 +163,7 @@ namespace UnityEngine
         {
             if (!self || !other) return;
             bool trigger = self.isTrigger || other.isTrigger;
-            object argument = trigger ? other : new Collision { gameObject = other.gameObject, collider = other };
+            object argument = trigger ? other : new Collision { gameObject = other.gameObject };
             foreach (MonoBehaviour script in self.gameObject.components.OfType<MonoBehaviour>().Where(s => s && s.enabled && s.awoken).ToArray())
             {
                 StandIn.Send(script, (trigger ? "OnTrigger" : "OnCollision") + phase, argument);

@@ -101,20 +101,14 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.UI
 {
-    public class Text : Behaviour
-    {
-        public string text;
-    }
+    public class Text : Behaviour { }
 }
 
 namespace TMPro
 {
     using UnityEngine;
 
-    public class TextMeshProUGUI : Behaviour
-    {
-        public string text;
-    }
+    public class TextMeshProUGUI : Behaviour { }
 
     public class TMP_Dropdown : Behaviour
     {
@@ -143,7 +137,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
     }
 
@@ -153,7 +146,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
     }
 }

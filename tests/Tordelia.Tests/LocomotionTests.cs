@@ -77,8 +77,9 @@ namespace Tordelia.Tests
             Tordelia_MovementComponent_2D movement = Caster<Tordelia_MovementComponent_2D>(player, Vector3.down);
             movement.controller.component.spriteContainer = sprites;
             movement.controller.locomotion.gravity_Scale = 0f;
-            int walkedRight = 0;
+            int walkedRight = 0, jumped = 0;
             movement.controller.events.OnWalkRight.AddListener(() => walkedRight++);
+            movement.controller.events.OnJump.AddListener(() => jumped++);
             player.SetActive(true);
             Rigidbody body = player.GetComponent<Rigidbody>();
 
@@ -101,6 +102,7 @@ namespace Tordelia.Tests
                 Frames(1);
             }
             Assert.Equal(new[] { 450f, 450f, 900f, 0f }, jumps);
+            Assert.Equal(2, jumped);
         }
 
         [Fact]
