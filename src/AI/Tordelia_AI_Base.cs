@@ -98,7 +98,7 @@ namespace Tordelia.Framework.AI
 
         private void ControllerStateMachine()
         {
-            // The AI counts as idle once it is within accuracy of the target (1.0 by default),
+            // The AI counts as idle once it is within accuracy of the target (0.05 by default),
             // even if it has not reached the target exactly.
             if (!Moving())
             {
@@ -186,7 +186,8 @@ namespace Tordelia.Framework.AI
             if (!aicontroller.locomotion.movePoint)
             {
                 // The move point is created at the AI's position, so the first frame starts idle.
-                aicontroller.locomotion.movePoint = Instantiate(new GameObject("MovePoint"), transform.position, transform.rotation).transform;
+                aicontroller.locomotion.movePoint = new GameObject("MovePoint").transform;
+                aicontroller.locomotion.movePoint.position = transform.position;
             }
             if (aicontroller.locomotion.movePoint.parent)
             {
@@ -213,7 +214,7 @@ namespace Tordelia.Framework.AI
                 public Transform movePoint;
 
                 public float speed = 10.0f;
-                public float accuracy = 1.0f;
+                public float accuracy = 0.05f;
                 public float stepSize = 2.0f;
 
                 [Tooltip("Use the Z axis instead of the Y axis.")]

@@ -81,11 +81,10 @@ namespace Tordelia.Framework.Animation
         /// <param name="stateName">Used to play the corrosponding animation state: Attacks, Combat Moves, Idles.</param>
         public void ForcePlayAnimation(string stateName)
         {
-            // Playback is stopped before Play and started again after, so the new state begins
-            // from the animator's playback mode rather than blending into the old one.
+            // Playback is stopped before Play, so the animator runs the new state rather than
+            // replaying a recording.
             component.animator.StopPlayback();
             component.animator.Play(stateName, properties.currentLayer);
-            component.animator.StartPlayback();
 
             events.OnAnimatorCallback.Invoke();
         }
@@ -99,7 +98,6 @@ namespace Tordelia.Framework.Animation
         {
             component.animator.StopPlayback();
             component.animator.Play(stateName, animationLayer);
-            component.animator.StartPlayback();
 
             events.OnAnimatorCallback.Invoke();
         }

@@ -92,13 +92,13 @@ namespace Tordelia.Framework.Audio
         }
 
         /// <summary>
-        /// Delta is taken from audioSource.time, so a paused clip adds nothing and a seek or loop
-        /// restart gives a negative delta that pulls every timer back.
+        /// Delta is taken from audioSource.time, so a paused clip adds nothing; a seek back, a loop
+        /// restart or a new track adds nothing either, rather than pulling every timer back.
         /// </summary>
         private void Timer()
         {
             transient.trackTotalTime = Get_CurrentTrackTimePlayed();
-            transient.trackDeltaTime = component.audioSource.time - transient.trackTimeLastFrame;
+            transient.trackDeltaTime = Mathf.Max(0f, component.audioSource.time - transient.trackTimeLastFrame);
             transient.trackTimeLastFrame = component.audioSource.time;
 
             // All six timers advance by the same delta so their subdivisions stay in phase with
@@ -207,8 +207,7 @@ namespace Tordelia.Framework.Audio
             {
                 if (instance != null && instance != this)
                 {
-                    // Only this component is destroyed, not its GameObject; it still goes on to
-                    // load and play the first playlist entry below.
+                    // Only this component is destroyed, not its GameObject.
                     Destroy(this);
                 }
                 else
@@ -216,9 +215,18 @@ namespace Tordelia.Framework.Audio
                     instance = this;
                 }
 
-                // Requires at least one playlist entry.
+                if (!component.audioSource && GetComponent<AudioSource>())
+                {
+                    component.audioSource = GetComponent<AudioSource>();
+                }
+
+                // Requires at least one playlist entry. A duplicate loads the first entry but does
+                // not play it, so the music is not doubled.
                 Set_TrackData(properties.playlist[0]);
-                component.audioSource.Play();
+                if (instance == this)
+                {
+                    component.audioSource.Play();
+                }
             }
         }
     }

@@ -91,16 +91,16 @@ namespace Tordelia.Framework.Audio
                         instance.PlayTrack(Get_Selection());
                     }
 
-                    // Only the component is destroyed; the GameObject and its AudioSource remain
-                    // and are still marked to persist below.
+                    // Only the component is destroyed; the GameObject and its AudioSource are not
+                    // marked to persist, so they go with their scene.
                     Destroy(this);
+                    return;
                 }
                 else
                 {
                     instance = this;
                 }
 
-                // Runs for duplicates too, after Destroy has been scheduled for this component.
                 DontDestroyOnLoad(gameObject);
 
                 // Prefers an assigned AudioSource, then the one on this GameObject.

@@ -156,7 +156,7 @@ namespace Tordelia.Framework.Gameplay
             }
             else if(!component.lineRenderer && !GetComponent<LineRenderer>())
             {
-                component.lineRenderer = new LineRenderer();
+                component.lineRenderer = gameObject.AddComponent<LineRenderer>();
             }
 
         }

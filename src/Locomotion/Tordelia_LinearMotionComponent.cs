@@ -23,7 +23,6 @@ namespace Tordelia.Framework.Locomotion
         [System.Serializable]
         public class Properties
         {
-            [Tooltip("Choose the type of physics to use - direct Translation, or Rigidbody Physics")]
             public enum PhysicsType
             {
                 Transform,
@@ -34,6 +33,7 @@ namespace Tordelia.Framework.Locomotion
             [Tooltip("Duration of movement before stopping.")]
             public float duration;
             public bool timer;
+            [Tooltip("Choose the type of physics to use - direct Translation, or Rigidbody Physics")]
             public PhysicsType physics;
             public Vector3 direction = new Vector3(0f, 0f, 0f);
             public bool rotateToFaceDirection = true;
@@ -83,9 +83,14 @@ namespace Tordelia.Framework.Locomotion
                 // Duration counts down in place, so the inspector value is consumed; restarting
                 // needs the duration set again.
                 properties.duration -= UnityEngine.Time.deltaTime;
-                // Fires once, on the frame the time runs out.
+                // Fires once, on the frame the time runs out; a body moved by Rigidbody physics is
+                // stopped too.
                 if (properties.duration <= 0f)
                 {
+                    if (properties.physics == Properties.PhysicsType.Rigidbody)
+                    {
+                        component.rigidbody.velocity = Vector3.zero;
+                    }
                     events.OnTimerFinish.Invoke();
                 }
             }
@@ -96,10 +101,10 @@ namespace Tordelia.Framework.Locomotion
             // Direction is not normalized, so its length scales speed: (2,0,0) at speed 5 moves 10
             // units per second.
             transform.position += properties.direction * properties.speed * UnityEngine.Time.deltaTime;
-            if (properties.rotateToFaceDirection)
+            if (properties.rotateToFaceDirection && properties.direction != Vector3.zero)
             {
                 // Slerp by deltaTime times speed turns faster at higher speeds; a zero direction
-                // gives LookRotation no heading to face.
+                // gives LookRotation no heading to face, so the rotation is then kept.
                 transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(properties.direction), UnityEngine.Time.deltaTime * properties.speed);
             }
         }
@@ -107,13 +112,12 @@ namespace Tordelia.Framework.Locomotion
         // - Handle motion based on Rigidbody physics
         private void MoveWithRigidbody()
         {
-            // VelocityChange is applied every frame, so velocity keeps growing by direction times
-            // speed each frame unless drag or a limiter caps it.
-            component.rigidbody.AddForce(properties.direction * properties.speed, ForceMode.VelocityChange);
-            if (properties.rotateToFaceDirection)
+            // The velocity is set every frame, so the body moves at direction times speed per
+            // second, as in Transform mode.
+            component.rigidbody.velocity = properties.direction * properties.speed;
+            if (properties.rotateToFaceDirection && component.rigidbody.velocity != Vector3.zero)
             {
-                // Faces the actual velocity rather than the requested direction, so collisions and
-                // gravity also turn the object.
+                // Faces the velocity, so a negative speed faces backward.
                 transform.rotation = Quaternion.LookRotation(component.rigidbody.velocity.normalized, transform.up);
             }
         }

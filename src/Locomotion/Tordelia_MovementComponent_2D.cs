@@ -110,6 +110,9 @@ namespace Tordelia.Framework.Locomotion
             // so no hold force is applied on the ground.
             if (GroundCast())
             {
+                // The jump count is reset before the jump is read, so a ground jump counts toward
+                // jump_maxCount.
+                controller.locomotion.jump_currentCount = 0;
                 State_Airborne(Vector3.zero);
                 // Horizontal Input
                 if (controller.input.bindings.AXIS_HORIZONTAL < 0f)
@@ -123,7 +126,6 @@ namespace Tordelia.Framework.Locomotion
                     State_Idle();
                 }
                 // Vertical Input
-                controller.locomotion.jump_currentCount = 0;
                 controller.locomotion.jump_currentHoldDuration = 0f;
                 
             }
@@ -230,7 +232,9 @@ namespace Tordelia.Framework.Locomotion
                             controller.component.rigidbody.velocity.z
                             );
                     }
-                    UpdateAnimator(direction);
+                    // Raised upward even on the ground, where direction is zero, so every jump
+                    // raises OnJump.
+                    UpdateAnimator(Vector3.up);
                     controller.locomotion.jump_currentCount++;
                 }
             }

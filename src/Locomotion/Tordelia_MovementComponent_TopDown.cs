@@ -315,7 +315,8 @@ namespace Tordelia.Framework.Locomotion
             // Handle detachment - to allow for easy transform manipulation.
             if (!controller.locomotion.movePoint)
             {
-                controller.locomotion.movePoint = Instantiate(new GameObject("MovePoint"), transform.position, transform.rotation).transform;
+                controller.locomotion.movePoint = new GameObject("MovePoint").transform;
+                controller.locomotion.movePoint.position = transform.position;
             }
             if (controller.locomotion.movePoint.parent)
             {

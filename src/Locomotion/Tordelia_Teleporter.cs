@@ -15,11 +15,12 @@ namespace Tordelia.Framework.Locomotion
         public Components component = new Components();
 
 
-        // - Disables the linked teleporter's collider and teleports on collision - 
+        // - Disables the linked teleporter and teleports on collision - 
         void OnCollisionEnter(Collision other)
         {
-            // Only objects carrying the top-down movement component are teleported.
-            if (other.gameObject.GetComponent<Tordelia_MovementComponent_TopDown>() && HasLink())
+            // Only objects carrying the top-down movement component are teleported, and only by
+            // an enabled teleporter.
+            if (enabled && other.gameObject.GetComponent<Tordelia_MovementComponent_TopDown>() && HasLink())
             {
                 // The destination is switched off first so arriving there does not send the object
                 // straight back.
@@ -30,7 +31,7 @@ namespace Tordelia.Framework.Locomotion
                 Teleport(other.gameObject.GetComponent<Tordelia_MovementComponent_TopDown>().controller.locomotion.movePoint.gameObject);
             }
         }
-        // - Enables collider when the player leaves - 
+        // - Enables the teleporter when the player leaves; a disabled one still gets the message - 
         void OnCollisionExit(Collision other)
         {
             // Re-enabling keys on the "Player" tag, while teleporting keys on the movement
@@ -50,10 +51,10 @@ namespace Tordelia.Framework.Locomotion
                 @object.transform.position = component.otherTeleport.gameObject.transform.position ;
             }
         }
-        // - Toggle Teleporter
+        // - Toggle Teleporter; its collider stays on, so it still sees the player leave.
         public void Set_TeleporterActive(bool bActive = false)
         {
-            component.collider.enabled = bActive;
+            enabled = bActive;
         }
         // - Is this teleporter linked to another gameobject?
         private bool HasLink()

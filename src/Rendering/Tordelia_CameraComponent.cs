@@ -20,11 +20,11 @@ namespace Tordelia.Framework.Rendering
             Variables
             */
 
-            [Tooltip("Type of camera behaviour.")]
             public enum Behaviour { Passive, Slerp, Lerp }
             /// <summary>
             /// Passive has no case in the switch, so the camera does not move in that mode.
             /// </summary>
+            [Tooltip("Type of camera behaviour.")]
             public Behaviour behaviour;
 
             public Transform target;
@@ -139,8 +139,8 @@ namespace Tordelia.Framework.Rendering
                 float x = Random.Range(-1f, 1f) * intensity;    // Random x-axis value.
                 float y = Random.Range(-1f, 1f) * intensity;      // Random y-axis value.
 
-                // Set the camera position based on the random values.
-                transform.position = new Vector3(x, y, -10f);
+                // Set the camera position based on the random values, around its original position.
+                transform.position = originalPosition + new Vector3(x, y, 0f);
 
                 // Update the elapsed time based on the previous frame's duration.
                 elapsed += UnityEngine.Time.deltaTime;
@@ -168,7 +168,7 @@ namespace Tordelia.Framework.Rendering
             else if (component.camera == null && GetComponent<Camera>() == null && Camera.main == null)
             { component.camera = new Camera(); }
 
-            else { Debug.LogWarning("Cannot create or get camera. Please setup a main camera."); }
+            else if (component.camera == null) { Debug.LogWarning("Cannot create or get camera. Please setup a main camera."); }
 
             // A tagged object is found only if one is active in the scene.
             if (properties.target == null && GameObject.FindWithTag(properties.targetName) != null)

@@ -29,7 +29,6 @@ namespace UnityEngine
         public void Play(string stateName, int layer) => states[layer] = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = states.TryGetValue(layer, out string s) ? s : null };
         public void StopPlayback() { }
-        public void StartPlayback() { }
 
         public void SetLayerWeight(int layerIndex, float weight) => weights[layerIndex] = weight;
         public float GetLayerWeight(int layerIndex) => weights.TryGetValue(layerIndex, out float weight) ? weight : 0f;

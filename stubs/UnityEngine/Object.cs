@@ -41,8 +41,6 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) { }
 
         public static GameObject Instantiate(GameObject original) => StandIn.Clone(original);
-
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => StandIn.Clone(original, position, rotation);
     }
 
     public sealed class GameObject : Object
@@ -192,7 +190,7 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent) { type = requiredComponent; }
     }
 
-    [AttributeUsage(AttributeTargets.All)]
+    [AttributeUsage(AttributeTargets.Field)]
     public sealed class TooltipAttribute : Attribute
     {
         public TooltipAttribute(string tooltip) { }

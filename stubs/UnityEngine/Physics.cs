@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public enum ForceMode2D { Force, Impulse }
 
@@ -39,7 +39,6 @@ namespace UnityEngine
             {
                 case ForceMode.Force: velocity += force / mass * Time.deltaTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
             }
         }
     }
@@ -164,7 +163,8 @@ namespace UnityEngine
             if (!self || !other) return;
             bool trigger = self.isTrigger || other.isTrigger;
             object argument = trigger ? other : new Collision { gameObject = other.gameObject };
-            foreach (MonoBehaviour script in self.gameObject.components.OfType<MonoBehaviour>().Where(s => s && s.enabled && s.awoken).ToArray())
+            // As in the engine, a disabled script still gets its collision and trigger messages.
+            foreach (MonoBehaviour script in self.gameObject.components.OfType<MonoBehaviour>().Where(s => s && s.awoken).ToArray())
             {
                 StandIn.Send(script, (trigger ? "OnTrigger" : "OnCollision") + phase, argument);
             }

@@ -9,7 +9,6 @@ namespace Tordelia.Tests
         static Tordelia_AI_Base AI(float x, float y, float z, bool useFlipYZ)
         {
             Tordelia_AI_Base ai = Caster<Tordelia_AI_Base>(Make(x, y, z, typeof(Tordelia_AI_Base)), Vector3.zero);
-            ai.aicontroller.locomotion.accuracy = 0.05f;
             ai.aicontroller.locomotion.useFlipYZ = useFlipYZ;
             return ai;
         }

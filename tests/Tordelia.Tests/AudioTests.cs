@@ -44,23 +44,32 @@ namespace Tordelia.Tests
         }
 
         [Fact]
-        public void ConductorBeatsBarsAndQuartersOfPlayedTime()
+        public void ConductorBeatsBarsAndQuartersOfPlayedTimeAndADuplicatePlaysNothing()
         {
             Tordelia_MusicData track = ScriptableObject.CreateInstance<Tordelia_MusicData>();
             track.properties.track = AudioClip.Create("track", 44100 * 10, 1, 44100, false);
-            GameObject obj = Make(0, 0, 0, typeof(Tordelia_ConductorComponent));
+            GameObject obj = Make(0, 0, 0, typeof(Tordelia_ConductorComponent)), duplicate = Make(0, 0, 0, typeof(Tordelia_ConductorComponent));
             Tordelia_ConductorComponent conductor = obj.GetComponent<Tordelia_ConductorComponent>();
-            conductor.properties.playlist = new[] { track };
-            conductor.component.audioSource = obj.GetComponent<AudioSource>();
+            conductor.properties.playlist = duplicate.GetComponent<Tordelia_ConductorComponent>().properties.playlist = new[] { track };
             int bars = 0, quarters = 0;
             conductor.events.OnBeat_Bar.AddListener(() => bars++);
             conductor.events.OnBeat_Quarter.AddListener(() => quarters++);
             obj.SetActive(true);
+            duplicate.SetActive(true);
 
             Frames(16, 0.25f);
 
             Assert.Equal(2, bars);
             Assert.Equal(8, quarters);
+            Assert.True(obj.GetComponent<AudioSource>().isPlaying);
+            Assert.False(duplicate.GetComponent<AudioSource>().isPlaying);
+
+            conductor.Set_TrackData(track);
+            obj.GetComponent<AudioSource>().Play();
+            Frames(9, 0.25f);
+
+            Assert.Equal(3, bars);
+            Assert.Equal(12, quarters);
         }
     }
 }

@@ -90,7 +90,7 @@ namespace Tordelia.Tests
         {
             GameObject camera = Make(0, 0, -10, typeof(Tordelia_CameraComponent));
             camera.SetActive(true);
-            GameObject player = Make(3, 0, 0, typeof(Tordelia_MovementComponent_2D), typeof(LineRenderer), typeof(Tordelia_AimComponent));
+            GameObject player = Make(3, 0, 0, typeof(Tordelia_MovementComponent_2D), typeof(Tordelia_AimComponent));
             GameObject sprites = Make(3, 0, 0), pivot = Make(3, 0, 0), cursor = Make(0, 0, 0);
             sprites.transform.parent = pivot.transform.parent = player.transform;
             player.GetComponent<Tordelia_MovementComponent_2D>().controller.component.spriteContainer = sprites;

@@ -48,7 +48,7 @@ namespace Tordelia.Tests
         }
 
         [Fact]
-        public void LinearMotionOfTypeRigidbodyAddsVelocityToTheBodyItFindsOrAdds()
+        public void LinearMotionOfTypeRigidbodyMovesTheBodyItFindsOrAddsAtItsSpeedUntilItsTimerStops()
         {
             GameObject found = Make(0, 0, 0, typeof(Rigidbody), typeof(Tordelia_LinearMotionComponent)), bare = Make(0, 0, 0, typeof(Tordelia_LinearMotionComponent));
             foreach (GameObject obj in new[] { found, bare })
@@ -56,13 +56,16 @@ namespace Tordelia.Tests
                 obj.GetComponent<Tordelia_LinearMotionComponent>().properties.physics = Tordelia_LinearMotionComponent.Properties.PhysicsType.Rigidbody;
                 obj.GetComponent<Tordelia_LinearMotionComponent>().Set_Direction(Vector3.up);
                 obj.GetComponent<Tordelia_LinearMotionComponent>().Set_Speed(2f);
-                obj.SetActive(true);
             }
+            bare.GetComponent<Tordelia_LinearMotionComponent>().properties.timer = true;
+            bare.GetComponent<Tordelia_LinearMotionComponent>().properties.duration = 0.15f;
+            found.SetActive(true);
+            bare.SetActive(true);
 
             Frames(2);
 
-            Assert.Equal(new Vector3(0, 4, 0), found.GetComponent<Rigidbody>().velocity);
-            Assert.Equal(new Vector3(0, 4, 0), bare.GetComponent<Rigidbody>().velocity);
+            Assert.Equal(new Vector3(0, 2, 0), found.GetComponent<Rigidbody>().velocity);
+            Assert.Equal(Vector3.zero, bare.GetComponent<Rigidbody>().velocity);
             Assert.Equal(Vector3.up, found.transform.rotation * Vector3.forward);
         }
 
@@ -101,7 +104,7 @@ namespace Tordelia.Tests
                 StandIn.SetAxis("Jump", 0f);
                 Frames(1);
             }
-            Assert.Equal(new[] { 450f, 450f, 900f, 0f }, jumps);
+            Assert.Equal(new[] { 450f, 900f, 0f, 0f }, jumps);
             Assert.Equal(2, jumped);
         }
 
@@ -158,11 +161,12 @@ namespace Tordelia.Tests
         }
 
         [Fact]
-        public void TeleporterSendsATopDownMoverToItsLinkWhichTurnsOff()
+        public void TeleporterSendsATopDownMoverToItsLinkWhichTurnsOffUntilTheMoverLeaves()
         {
             Box(0, -1, 0, 99f, 1f, 99f);
             GameObject padA = Make(2, 0, 0, typeof(BoxCollider), typeof(Tordelia_Teleporter)), padB = Make(10, 0, 0, typeof(BoxCollider), typeof(Tordelia_Teleporter)), padC = Make(12, 0, 0, typeof(BoxCollider), typeof(Tordelia_Teleporter));
             padA.GetComponent<Tordelia_Teleporter>().component.otherTeleport = padB.GetComponent<Tordelia_Teleporter>();
+            padB.GetComponent<Tordelia_Teleporter>().component.otherTeleport = padA.GetComponent<Tordelia_Teleporter>();
             foreach (GameObject pad in new[] { padA, padB, padC })
             {
                 pad.layer = 1;
@@ -174,9 +178,10 @@ namespace Tordelia.Tests
             mover.SetActive(true);
             Transform movePoint = mover.GetComponent<Tordelia_MovementComponent_TopDown>().controller.locomotion.movePoint;
 
-            for (int i = 0; i < 4; i++)
+            float[] steps = { 1f, 1f, 1f, 1f, -1f, -1f };
+            for (int i = 0; i < steps.Length; i++)
             {
-                StandIn.SetAxis("Horizontal", 1f);
+                StandIn.SetAxis("Horizontal", steps[i]);
                 Frames(1);
                 StandIn.SetAxis("Horizontal", 0f);
                 Frames(3);
@@ -184,11 +189,15 @@ namespace Tordelia.Tests
                 {
                     Assert.Equal(new Vector3(10, 0, 0), mover.transform.position);
                     Assert.Equal(new Vector3(10, 0, 0), movePoint.position);
-                    Assert.False(padB.GetComponent<BoxCollider>().enabled);
+                    Assert.False(padB.GetComponent<Tordelia_Teleporter>().enabled);
+                }
+                if (i == 3)
+                {
+                    Assert.Equal(new Vector3(12, 0, 0), mover.transform.position);
                 }
             }
 
-            Assert.Equal(new Vector3(12, 0, 0), mover.transform.position);
+            Assert.Equal(new Vector3(2, 0, 0), mover.transform.position);
         }
     }
 }

@@ -32,11 +32,12 @@ namespace Tordelia.Tests
             Assert.InRange(Vector3.Distance(slerp.transform.position, new Vector3(4, 2, -10)), 0.01f, slerpGap * 0.9f);
             Assert.Equal(new Vector3(0, 2, -10), passive.transform.position);
 
+            passive.transform.position = new Vector3(20, 2, -10);
             passive.CameraShake(1f, 0.5f);
             Frames(2);
-            Assert.NotEqual(new Vector3(0, 2, -10), passive.transform.position);
+            Assert.InRange(Vector3.Distance(passive.transform.position, new Vector3(20, 2, -10)), 0.0001f, 1.5f);
             Frames(4);
-            Assert.Equal(new Vector3(0, 2, -10), passive.transform.position);
+            Assert.Equal(new Vector3(20, 2, -10), passive.transform.position);
         }
 
         [Fact]
