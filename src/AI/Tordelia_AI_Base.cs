@@ -221,10 +221,7 @@ namespace Tordelia.Framework.AI
                 public bool useFlipYZ;
             }
 
-            /// <summary>
-            /// 0 is Idle.
-            /// </summary>
-            public State state = 0;
+            public State state = State.Idle;
             public Locomotion locomotion = new Locomotion();
         }
 
