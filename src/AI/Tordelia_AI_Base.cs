@@ -33,7 +33,7 @@ namespace Tordelia.Framework.AI
             UpdateEvents();
             // Feeds the remaining offset to the target, so the animator faces the way the body is
             // still travelling.
-            UpdateAnimator((aicontroller.locomotion.movePoint.position - transform.position));
+            UpdateAnimator(aicontroller.locomotion.movePoint.position - transform.position);
             Movement();
         }
 

@@ -281,7 +281,7 @@ namespace Tordelia.Framework.Animation
 
                 // Root motion is only copied when an Animator was found; otherwise useRootMotion
                 // keeps its serialized value.
-                if (!!component.animator)
+                if (component.animator)
                     properties.useRootMotion = component.animator.applyRootMotion;
             }
         }

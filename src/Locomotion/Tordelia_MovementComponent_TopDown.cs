@@ -109,7 +109,7 @@ namespace Tordelia.Framework.Locomotion
         {
             // accuracy is the arrival tolerance; with 0.05, anything closer than 0.05 units counts
             // as arrived.
-            return DistanceToMove() > controller.locomotion.accuracy ? true : false;
+            return DistanceToMove() > controller.locomotion.accuracy;
         }
 
         // - A very quick and straightforward state machine to check when gameobject is idle or moving.

@@ -59,7 +59,7 @@ namespace Tordelia.Framework.Locomotion
         // - Is this teleporter linked to another gameobject?
         private bool HasLink()
         {
-            return component.otherTeleport != null ? true : false;
+            return component.otherTeleport != null;
         }
 
         protected override void Init()
